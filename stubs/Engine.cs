@@ -272,10 +272,9 @@ namespace UnityEngine
 		/// <summary>Takes go out of the scene as a prefab, registered under a Resources path when one is given.</summary>
 		public static GameObject Prefab (GameObject go, string path = null)
 		{
-			foreach (Transform t in go.GetComponentsInChildren<Transform> ()) {
-				t.gameObject.prefab = true;
-				objects.Remove (t.gameObject);
-			}
+			go.prefab = true;
+			objects.Remove (go);
+			foreach (Transform child in go.transform) { Prefab (child.gameObject); }
 			if (path != null) { Resources.prefabs[path] = go; }
 			return go;
 		}
