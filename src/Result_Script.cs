@@ -23,6 +23,7 @@ public class Result_Script : MonoBehaviour {
 	void Start () {
 		g_manager = GameObject.Find("Manager").GetComponent <Manager>(); 
 		ResultAnim = gameObject.GetComponent<Animator>();
+		Localization_ADS();
 	}
 
 	public void Fail_Animation()

@@ -240,6 +240,7 @@ public class JobTests
 				}
 			}
 			Assert.True(GameObject.Find("Unity_ADS").activeSelf);
+			Assert.Equal("KR_ADS", Game.Get<Image>("ADS_TEXT").sprite.name);
 			Assert.Contains("scene GameScene", game.Do("send Result ShowUnityADS"));
 			game.Do("wait 4");
 			Assert.Equal(4, Game.Get<Manager>("Manager").iBallCount);
