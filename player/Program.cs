@@ -141,6 +141,10 @@ public partial class Player
 	static void Place (string[] w)
 	{
 		GameObject stage = (GameObject)Resources.Load ("Level_Editor/Stages/Stage" + w[1], typeof (GameObject));
+		if (stage == null) {
+			Engine.Print ("error", "no stage " + w[1]);
+			return;
+		}
 		GameObject go = null;
 		Engine.Build (() => {
 			go = Engine.Prefab (new GameObject (w[2]));
@@ -153,7 +157,11 @@ public partial class Player
 		go.transform.localPosition = new Vector3 (Number (w[3]), Number (w[4]), 0f);
 		for (int i = 5; i < w.Length; i++) {
 			string[] pair = w[i].Split ('=');
-			FieldInfo f = settings.GetType ().GetField (pair[0]);
+			FieldInfo f = settings == null ? null : settings.GetType ().GetField (pair[0]);
+			if (f == null) {
+				Engine.Print ("error", w[2] + " has no setting " + pair[0]);
+				continue;
+			}
 			f.SetValue (settings, Convert.ChangeType (pair[1], f.FieldType, CultureInfo.InvariantCulture));
 		}
 	}
