@@ -201,11 +201,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine (string methodName, object value = null)
 		{
 			object[] args = value == null ? new object[0] : new object[] { value };
-			IEnumerator routine = (IEnumerator)Engine.Method (GetType (), methodName).Invoke (this, args);
-			Coroutine co = new Coroutine { owner = this, routine = routine };
-			Engine.coroutines.Add (co);
-			Engine.Step (co);
-			return co;
+			return Engine.Run (this, (IEnumerator)Engine.Method (GetType (), methodName).Invoke (this, args));
 		}
 	}
 
@@ -379,6 +375,15 @@ namespace UnityEngine
 			return list;
 		}
 
+		/// <summary>Runs a coroutine to its first yield, then on in the frames to come.</summary>
+		internal static Coroutine Run (MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			coroutines.Add (co);
+			Step (co);
+			return co;
+		}
+
 		internal static void Step (Coroutine co)
 		{
 			co.frame = frame;
@@ -425,11 +430,7 @@ namespace UnityEngine
 			}
 			try {
 				object result = m.Invoke (mb, args);
-				if (result is IEnumerator routine) {
-					Coroutine co = new Coroutine { owner = mb, routine = routine };
-					coroutines.Add (co);
-					Step (co);
-				}
+				if (result is IEnumerator routine) { Run (mb, routine); }
 			} catch (TargetInvocationException e) {
 				Fault (mb, e.InnerException);
 			}
