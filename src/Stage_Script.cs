@@ -247,11 +247,11 @@ public class Stage_Script : MonoBehaviour
 
 		Effect_Manager_Script pEffect_Manager_Script = (Effect_Manager_Script)GameObject.Find("Effect_Manager").GetComponent<Effect_Manager_Script>();
 
-		// Descendants minus 9. If the level has exactly 9 descendants this is zero, and fTime
-		// becomes infinite.
+		// Descendants minus 9. If the level has exactly 9 descendants this is zero, and there
+		// is no wait.
 		int MarbleCount = transform.CountDecendants() - 9;
 		// Example: 0.5 / 20 marbles gives 0.025 s between reveals.
-		float fTime = 0.5f/MarbleCount;
+		float fTime = MarbleCount == 0 ? 0.0f : 0.5f/MarbleCount;
 		
 		Transform[] objects = gameObject.GetComponentsInChildren<Transform>();
 		foreach(Transform obj in objects){

@@ -146,6 +146,23 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void LayoutOfNineDescendantsIsStillRevealedAndFillsTheSlots()
+	{
+		using (Game game = new Game()) {
+			string[] layout = new string[8];
+			for (int i = 0; i < 8; i++) {
+				layout[i] = "Red_Marble_Normal " + (i - 4) + " 2";
+			}
+			game.Play(1, layout);
+			Assert.Equal(9, GameObject.Find("Stage").transform.CountDecendants());
+			foreach (Marble red in (Marble[])Object.FindObjectsOfType(typeof(Marble))) {
+				Assert.True(red.renderer.enabled);
+			}
+			Assert.Equal(3, GameObject.Find("Core").GetComponentsInChildren<Marble>().Length);
+		}
+	}
+
+	[Fact]
 	public void SeveralStarsInOneFrameEachAddTheirBonus()
 	{
 		using (Game game = new Game()) {
