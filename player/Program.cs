@@ -166,7 +166,7 @@ public partial class Player
 		}
 	}
 
-	/// <summary>Prints an object and its children: active or not, position, and what its components show.</summary>
+	/// <summary>Prints an object and its children: active or not, position, what its components show, then z rotation and scale where they are not 0 and 1.</summary>
 	static void Show (Transform t, string indent)
 	{
 		string line = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " at " + t.position;
@@ -177,6 +177,9 @@ public partial class Player
 			if (c is SpriteRenderer) { line += " sprite " + (((SpriteRenderer)c).enabled ? "shown" : "hidden"); }
 			if (c is Button) { line += ((Button)c).interactable ? " button enabled" : " button disabled"; }
 		}
+		string angle = t.eulerAngles.z.ToString ("0.##", CultureInfo.InvariantCulture);
+		if (angle != "0" && angle != "360") { line += " angle " + angle; }
+		if (t.localScale.x != 1f || t.localScale.y != 1f) { line += " scale " + t.localScale; }
 		Engine.Out.WriteLine (line);
 		foreach (Transform child in t) {
 			Show (child, indent + "  ");
