@@ -13,7 +13,7 @@ public class Main_Script : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		//If you want to turn on/off using AdCrony_Plugin.
-		if (Input.GetKey (KeyCode.Escape)) { 
+		if (Input.GetKeyDown (KeyCode.Escape)) { 
 			
 			if (Application.systemLanguage == SystemLanguage.Korean) {
 				AdCrony_Manager_Script.GetAdCronyManager().SetData ("YOUR_ADCRONY_APP_ID", "YOUR_ADCRONY_SLOT_ID","종료 하시겠습니까?","종료","취소");

@@ -10,7 +10,8 @@ public class Stick_Script : MonoBehaviour
 	public float fRotationSpeed = 100.0f;
 	public float fStayTime = 5.0f;
 	/// <summary>
-	/// The target is measured as an absolute z angle. It advances by 90 after each stop.
+	/// The target is measured as an absolute z angle, negative when bLeft is false. It advances by
+	/// 90 after each stop.
 	/// </summary>
 	private float fRotationAmount = 90.0f;
 	
@@ -23,8 +24,8 @@ public class Stick_Script : MonoBehaviour
 	void Update () {
 		if(bmove){
 			
-			// Rotates until the accumulated angle reaches the target. The sign of bLeft sets only
-			// the direction, never the target.
+			// Rotates until the accumulated angle reaches the target. bLeft sets the direction, and
+			// the snap below takes the target on that side.
 			if(Mathf.Abs( fTotalRotation ) < Mathf.Abs( fRotationAmount ) ){
 				float fNowRotation = gameObject.transform.rotation.eulerAngles.z;
 				if(bLeft == false){
@@ -46,7 +47,7 @@ public class Stick_Script : MonoBehaviour
 				fTotalRotation = fRotationAmount;
 				// Snaps to the exact target angle to discard the overshoot from the last frame's
 				// step.
-				gameObject.transform.rotation = Quaternion.Euler(0 , 0 ,fRotationAmount);
+				gameObject.transform.rotation = Quaternion.Euler(0 , 0 ,bLeft ? fRotationAmount : -fRotationAmount);
 				fRotationAmount = fRotationAmount + 90;
 				StartCoroutine("RotateCoolTime");
 			}

@@ -134,14 +134,18 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void StickSnapsToEachQuarterTurn()
+	public void StickSnapsToEachQuarterTurnOnTheSideItTurns()
 	{
 		using (Game game = new Game()) {
-			game.Play(1, "Stick_small 0 3 fStartDelay=0.1 fRotationSpeed=300 fStayTime=10");
-			Transform stick = GameObject.Find("Stick_small").transform;
-			Assert.Equal(90f, stick.eulerAngles.z, 3);
+			game.Play(1, "Stick_small 0 3 fStartDelay=0.1 fRotationSpeed=300 fStayTime=10", "Stick_small 2 3 fStartDelay=0.1 fRotationSpeed=300 fStayTime=10 bLeft=true");
+			Stick_Script[] sticks = (Stick_Script[])Object.FindObjectsOfType(typeof(Stick_Script));
+			Transform right = System.Array.Find(sticks, s => !s.bLeft).transform;
+			Transform left = System.Array.Find(sticks, s => s.bLeft).transform;
+			Assert.Equal(270f, right.eulerAngles.z, 3);
+			Assert.Equal(90f, left.eulerAngles.z, 3);
 			game.Do("wait 10");
-			Assert.Equal(180f, stick.eulerAngles.z, 3);
+			Assert.Equal(180f, right.eulerAngles.z, 3);
+			Assert.Equal(180f, left.eulerAngles.z, 3);
 		}
 	}
 
