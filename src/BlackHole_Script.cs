@@ -18,8 +18,7 @@ public class BlackHole_Script : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (0.1f);
 
-		Transform Pos = transform;
-		pMarble.Blackhole (Pos);
+		pMarble.Blackhole (transform);
 		
 
 	}

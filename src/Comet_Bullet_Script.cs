@@ -17,7 +17,7 @@ public class Comet_Bullet_Script : MonoBehaviour {
 			Instantiate (Explosion, transform.position, transform.rotation);
 			Marble col_Marble = other.gameObject.GetComponent<Marble>();
 			// A marble hit spawns the explosion and removes the bullet.
-			col_Marble.GetComponent<Marble>().Comet();
+			col_Marble.Comet();
 			Destroy(gameObject);
 		}
 

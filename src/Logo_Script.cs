@@ -6,7 +6,7 @@ public class Logo_Script : MonoBehaviour {
 	void Start () {
 	
 		// Creates the persistent manager at the first scene; the result is not used.
-		Static_Manager_Script StaticManager = Static_Manager_Script.GetStaticManager ();
+		Static_Manager_Script.GetStaticManager ();
 		
 	}
 	

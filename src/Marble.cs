@@ -179,9 +179,7 @@ public class Marble : MonoBehaviour {
 		{
 			Audio_Manager_Script.GetAudioManager ().Play_SFX ("effect_teleport");
 			pEffectManager.Play_Effect ("MarbleAbsorb", transform.position);
-			Transform telepos;
-			telepos = pTeleport.GetTeleportPos();
-			this.gameObject.transform.position = telepos.position;
+			this.gameObject.transform.position = pTeleport.GetTeleportPos().position;
 			pEffectManager.Play_Effect ("MarbleAbsorb", transform.position);
 			
 			TP_previous_ID = pTeleport.Teleport_ID;

@@ -58,7 +58,7 @@ public class Stage_Script : MonoBehaviour
 		go.name = "Stage" + (stage_ID +1);
 		// Every 15 stages share one background, capped at index 9. Example: stage_ID 37 gives 37 /
 		// 15 = 2, and stage_ID 200 gives 13, clamped to 9.
-		int nBG_Pic = (int)stage_ID / 15;
+		int nBG_Pic = stage_ID / 15;
 		if(nBG_Pic > 9){
 			nBG_Pic = 9;
 		}
@@ -214,7 +214,7 @@ public class Stage_Script : MonoBehaviour
 			}
 		}
 
-		pON_objc.transform.localScale = new Vector3(go.transform.localScale.x,go.transform.localScale.y,go.transform.localScale.z);;
+		pON_objc.transform.localScale = go.transform.localScale;
 		pON_objc.transform.parent = go.gameObject.transform.parent;
 		// The clone takes the prefab's name, which drops Unity's "(Clone)" suffix.
 		pON_objc.name = marble.gameObject.name;
@@ -245,7 +245,7 @@ public class Stage_Script : MonoBehaviour
 	{
 		bool bQuick_Start_Mode = Static_Manager_Script.GetStaticManager().m_bQuick_Start_Mode;
 
-		Effect_Manager_Script pEffect_Manager_Script = (Effect_Manager_Script)GameObject.Find("Effect_Manager").GetComponent<Effect_Manager_Script>();
+		Effect_Manager_Script pEffect_Manager_Script = GameObject.Find("Effect_Manager").GetComponent<Effect_Manager_Script>();
 
 		// Descendants minus 9. If the level has exactly 9 descendants this is zero, and there
 		// is no wait.
