@@ -24,8 +24,8 @@ public class LaserLine_Script : MonoBehaviour {
 	{
 		// Awake runs on each object, so each disables itself when a partner is found; Start runs
 		// only on an enabled script.
-		GameObject next = Find_Other_Laser ();
-		if (next) {
+		GameObject otherLaser = Find_Other_Laser ();
+		if (otherLaser) {
 			gameObject.GetComponent<LaserLine_Script> ().enabled = false;
 		}
 	}
@@ -71,12 +71,12 @@ public class LaserLine_Script : MonoBehaviour {
 	}
 
 	IEnumerator StartFire(){
-		GameObject Temp =  Find_Other_Laser();
+		GameObject otherLaser =  Find_Other_Laser();
 		
-		if(Temp){
+		if(otherLaser){
 			
 			origin = gameObject.transform;
-			destination = Temp.transform;
+			destination = otherLaser.transform;
 		}
 
 		// Timeline: delay, 3 s charging effects, fire, then for non-constant lasers repeat

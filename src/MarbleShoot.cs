@@ -233,14 +233,14 @@ public class MarbleShoot : MonoBehaviour {
 	public void FindSlot(Transform other_transform)
 	{
 		float shortest = 10000.0f;
-		bool bAlreadyEquip = false;
+		bool bFoundSlot = false;
 		int indexToSpawn = 0;
 		
 		for(int i=0;i<12;i++)
 		{
 			if(!m_bUse_Slot[i])
 			{
-				bAlreadyEquip = true;
+				bFoundSlot = true;
 				float dist = Vector3.Distance(other_transform.position, Slot[i].transform.position);
 				if(dist < shortest)
 				{
@@ -250,7 +250,7 @@ public class MarbleShoot : MonoBehaviour {
 			}
 		}
 
-		if(bAlreadyEquip)
+		if(bFoundSlot)
 		{
 			EquipMarble(indexToSpawn,other_transform);
 		}
@@ -260,7 +260,7 @@ public class MarbleShoot : MonoBehaviour {
 			{
 				if(!m_bUse_Slot[i])
 				{
-					bAlreadyEquip = true;
+					bFoundSlot = true;
 					float dist = Vector3.Distance(other_transform.position, Slot[i].transform.position);
 					if(dist < shortest)
 					{
@@ -270,7 +270,7 @@ public class MarbleShoot : MonoBehaviour {
 				}
 			}
 
-			if(bAlreadyEquip)
+			if(bFoundSlot)
 			{
 				EquipMarble(indexToSpawn,other_transform);
 			}

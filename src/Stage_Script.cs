@@ -72,7 +72,7 @@ public class Stage_Script : MonoBehaviour
 	/// level unchanged.
 	/// </summary>
 	private void Find_Marble(){
-		GameObject pLaser = null;
+		GameObject pNewObject = null;
 		// The array is taken once before the loop, so the new objects spawned inside it are not
 		// scanned again.
 		Transform[] allChildren = gameObject.GetComponentsInChildren<Transform>();
@@ -117,65 +117,65 @@ public class Stage_Script : MonoBehaviour
 				Replace_Prefab(child.gameObject,Teleport_5);
 			
 			}else if(child.gameObject.name == "laser_1"){//laser_1
-				pLaser = Replace_Prefab(child.gameObject,Laser_1);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_1);
 				// The settings are read from the placeholder, which is still usable here because
 				// Destroy only takes effect at the end of the frame.
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 				
 			}else if(child.gameObject.name == "laser_2"){//laser_2
-				pLaser = Replace_Prefab(child.gameObject,Laser_2);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_2);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_3"){//laser_3
-				pLaser = Replace_Prefab(child.gameObject,Laser_3);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_3);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_4"){//laser_4
-				pLaser = Replace_Prefab(child.gameObject,Laser_4);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_4);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_5"){//laser_5
-				pLaser = Replace_Prefab(child.gameObject,Laser_5);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_5);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_6"){//laser_6
-				pLaser = Replace_Prefab(child.gameObject,Laser_6);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_6);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_7"){//laser_7
-				pLaser = Replace_Prefab(child.gameObject,Laser_7);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_7);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_8"){//laser_8
-				pLaser = Replace_Prefab(child.gameObject,Laser_8);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_8);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 			}else if(child.gameObject.name == "laser_9"){//laser_9
-				pLaser = Replace_Prefab(child.gameObject,Laser_9);
+				pNewObject = Replace_Prefab(child.gameObject,Laser_9);
 				LaserSetting_Script pLaserSetting_Script = child.gameObject.GetComponent<LaserSetting_Script>();
-				LaserLine_Script pLaser_Script = pLaser.GetComponent<LaserLine_Script>();
+				LaserLine_Script pLaser_Script = pNewObject.GetComponent<LaserLine_Script>();
 				pLaser_Script.SettingLaser(pLaserSetting_Script);
 
 			}else if(child.gameObject.name == "Stick_small"){//Stick_small
 				// The same pattern as the lasers: the stick copies its rotation settings from the
 				// placeholder's StickSetting_Script.
-				pLaser = Replace_Prefab(child.gameObject,Stick_small);
+				pNewObject = Replace_Prefab(child.gameObject,Stick_small);
 				StickSetting_Script pStickSetting_Script = child.gameObject.GetComponent<StickSetting_Script>();
-				Stick_Script pStick_Script = pLaser.GetComponent<Stick_Script>();
+				Stick_Script pStick_Script = pNewObject.GetComponent<Stick_Script>();
 				pStick_Script.SettingStick(pStickSetting_Script);
 			}else if(child.gameObject.name == "Stick_large"){//Stick_large
-				pLaser = Replace_Prefab(child.gameObject,Stick_large);
+				pNewObject = Replace_Prefab(child.gameObject,Stick_large);
 				StickSetting_Script pStickSetting_Script = child.gameObject.GetComponent<StickSetting_Script>();
-				Stick_Script pStick_Script = pLaser.GetComponent<Stick_Script>();
+				Stick_Script pStick_Script = pNewObject.GetComponent<Stick_Script>();
 				pStick_Script.SettingStick(pStickSetting_Script);
 				
 			}else if(child.gameObject.name == "fastball"){//fastball
@@ -187,12 +187,12 @@ public class Stage_Script : MonoBehaviour
 			}else if(child.gameObject.name == "smallball"){//smallball
 				Replace_Prefab(child.gameObject,SmallBall);
 			}else if(child.gameObject.name == "arrow"){//arrow
-				pLaser = Replace_Prefab(child.gameObject,Arrow);
+				pNewObject = Replace_Prefab(child.gameObject,Arrow);
 				// The path is copied only when the placeholder has one, and the Arrow prefab then
 				// needs its own iTweenPath.
 				iTweenPath pPath = child.gameObject.GetComponent<iTweenPath>();
 				if(pPath){
-					iTweenPath pTargetPath = pLaser.GetComponent<iTweenPath>();
+					iTweenPath pTargetPath = pNewObject.GetComponent<iTweenPath>();
 					pTargetPath.SettingPath(pPath);
 				}
 			}
@@ -205,22 +205,22 @@ public class Stage_Script : MonoBehaviour
 	/// </summary>
 	private GameObject Replace_Prefab(GameObject go, GameObject marble){
 
-		GameObject pON_objc = (GameObject)Instantiate(marble, go.transform.position, go.transform.rotation);
+		GameObject pNewObject = (GameObject)Instantiate(marble, go.transform.position, go.transform.rotation);
 		
-		SpriteRenderer [] pSpriteRen_list = pON_objc.GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer [] pSpriteRen_list = pNewObject.GetComponentsInChildren<SpriteRenderer>();
 		foreach(SpriteRenderer r in pSpriteRen_list){
 			if(r){
 				r.enabled = false;
 			}
 		}
 
-		pON_objc.transform.localScale = go.transform.localScale;
-		pON_objc.transform.parent = go.gameObject.transform.parent;
+		pNewObject.transform.localScale = go.transform.localScale;
+		pNewObject.transform.parent = go.gameObject.transform.parent;
 		// The clone takes the prefab's name, which drops Unity's "(Clone)" suffix.
-		pON_objc.name = marble.gameObject.name;
+		pNewObject.name = marble.gameObject.name;
 		
 		Destroy(go.gameObject);
-		return pON_objc;
+		return pNewObject;
 	}
 	
 	public int Count_BlueMarble(){

@@ -27,9 +27,9 @@ public class Teleport_Script : MonoBehaviour
 	public Transform GetTeleportPos(){
 		Teleport_Script[] pTeles;
 		pTeles = (Teleport_Script[])GameObject.FindObjectsOfType(typeof(Teleport_Script));
-		foreach(Teleport_Script pPara in pTeles){
-			if(Teleport_ID == pPara.Teleport_ID && pPara.gameObject != gameObject ){
-				return pPara.gameObject.transform;
+		foreach(Teleport_Script pTele in pTeles){
+			if(Teleport_ID == pTele.Teleport_ID && pTele.gameObject != gameObject ){
+				return pTele.gameObject.transform;
 			}
 		}
 		return gameObject.transform;
