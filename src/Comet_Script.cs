@@ -8,7 +8,7 @@ public class Comet_Script : MonoBehaviour {
 	public int FireSpeed;
 
 	public GameObject comet;
-	private GameObject temp;
+	private GameObject firedComet;
 
 	private bool activate = false;
 	// Use this for initialization
@@ -26,13 +26,13 @@ public class Comet_Script : MonoBehaviour {
 			while(true)
 			{
 				// Fires forever every FireRate seconds; FireRate 0 would spawn one per frame.
-				temp = Instantiate(comet,transform.position,transform.rotation) as GameObject;
-				temp.transform.position = this.gameObject.transform.position;
+				firedComet = Instantiate(comet,transform.position,transform.rotation) as GameObject;
+				firedComet.transform.position = this.gameObject.transform.position;
 
-				temp.name = ("pre_comet");
+				firedComet.name = ("pre_comet");
 
 				// Force along the local x axis, so the launcher's rotation aims the comet.
-				temp.rigidbody2D.AddRelativeForce(new Vector2(FireSpeed,0));
+				firedComet.rigidbody2D.AddRelativeForce(new Vector2(FireSpeed,0));
 
 				yield return new WaitForSeconds(FireRate);
 			}

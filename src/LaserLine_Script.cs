@@ -32,10 +32,10 @@ public class LaserLine_Script : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject temp = Instantiate (Laser_Line, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
-		temp.transform.parent = gameObject.transform;
-		lineRenderer = temp.GetComponent<LineRenderer> ();
-		temp.name = "Laser";
+		GameObject laserLine = Instantiate (Laser_Line, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		laserLine.transform.parent = gameObject.transform;
+		lineRenderer = laserLine.GetComponent<LineRenderer> ();
+		laserLine.name = "Laser";
 		col = gameObject.GetComponentInChildren<BoxCollider2D>();
 
 		pEffectManager = GameObject.Find ("Effect_Manager").GetComponent<Effect_Manager_Script> ();

@@ -321,15 +321,15 @@ public class MarbleShoot : MonoBehaviour {
 						break;
 					}
 		Audio_Manager_Script.GetAudioManager().Play_SFX("effect_absorb"); 
-		GameObject tempobj = (GameObject)Instantiate(obj,transform.position,transform.rotation);
-		tempobj.name = "blue_marble_"+other_transform.tag;
-		tempobj.transform.parent = Slot[iEquipNumber].transform;
-		tempobj.transform.position = Slot[iEquipNumber].transform.position;
+		GameObject newMarble = (GameObject)Instantiate(obj,transform.position,transform.rotation);
+		newMarble.name = "blue_marble_"+other_transform.tag;
+		newMarble.transform.parent = Slot[iEquipNumber].transform;
+		newMarble.transform.position = Slot[iEquipNumber].transform.position;
 		// The collider is turned off so the equipped copy does not collide while it sits in its
 		// slot.
-		tempobj.collider2D.enabled = false;
+		newMarble.collider2D.enabled = false;
 		m_bUse_Slot[iEquipNumber] = true;
-		Marble mScript = tempobj.GetComponent<Marble>();
+		Marble mScript = newMarble.GetComponent<Marble>();
 		mScript.SetEquipNumber(iEquipNumber);
 	}
 
